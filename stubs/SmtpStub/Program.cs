@@ -14,7 +14,6 @@ using ServiceProvider = SmtpServer.ComponentModel.ServiceProvider;
 
 int port = int.Parse(args[0]);
 var options = new SmtpServerOptionsBuilder()
-    .ServerName("localhost")
     .Endpoint(e => e.Endpoint(new IPEndPoint(IPAddress.Loopback, port))
         .AuthenticationRequired()
         .AllowUnsecureAuthentication(port == 25)
