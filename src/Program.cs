@@ -33,7 +33,8 @@ namespace MailTo
             {
                 for (int i = 0; i < sArray.Length; i++)
                 {
-                    mailMessage.To.Add(sArray[i]);
+                    if (sArray[i] != "")
+                        mailMessage.To.Add(sArray[i]);
                 }             
             }
 
