@@ -47,7 +47,7 @@ namespace MailTo
             mailMessage.Priority = MailPriority.High;
             SmtpClient client = new SmtpClient();
             client.Credentials = new System.Net.NetworkCredential(args[1], PGM.DeCode(args[2]));
-            client.Port = (int)Convert.ToInt16(args[4]);
+            client.Port = Convert.ToInt16(args[4]);
             client.Host = args[3];
             if (args[4] == "25")
                 client.EnableSsl = false;
@@ -67,8 +67,8 @@ namespace MailTo
 
         public string DeCode(string DeString)
         {
-            byte[] key = { (byte)123, (byte)123, (byte)123, (byte)123, (byte)123, (byte)123, (byte)123, (byte)123 };
-            byte[] iv = { (byte)123, (byte)123, (byte)123, (byte)123, (byte)123, (byte)123, (byte)123, (byte)123 };
+            byte[] key = { 123, 123, 123, 123, 123, 123, 123, 123 };
+            byte[] iv = { 123, 123, 123, 123, 123, 123, 123, 123 };
             byte[] inputByteArray = Convert.FromBase64String(DeString);
             DESCryptoServiceProvider des = new DESCryptoServiceProvider();
             ICryptoTransform desencrypt = des.CreateDecryptor(key, iv);
