@@ -21,8 +21,7 @@ namespace MailTo
             }
 
             string MailFromName = args[0].Replace("_", " ");
-            string MailSubject = "";
-            MailSubject = args[7].Replace("_", " ");
+            string MailSubject = args[7].Replace("_", " ");
 
             string[] sArray = args[6].Split(';');
             if (sArray.Length == 1)
