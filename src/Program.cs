@@ -70,8 +70,8 @@ namespace MailTo
             byte[] iv = { 123, 123, 123, 123, 123, 123, 123, 123 };
             byte[] inputByteArray = Convert.FromBase64String(DeString);
             DESCryptoServiceProvider des = new DESCryptoServiceProvider();
-            ICryptoTransform desencrypt = des.CreateDecryptor(key, iv);
-            byte[] outputByteArray = desencrypt.TransformFinalBlock(inputByteArray, 0, inputByteArray.Length);
+            ICryptoTransform desdecrypt = des.CreateDecryptor(key, iv);
+            byte[] outputByteArray = desdecrypt.TransformFinalBlock(inputByteArray, 0, inputByteArray.Length);
             return System.Text.Encoding.UTF8.GetString(outputByteArray);
         }
     }
